@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain class, not a MonoBehaviour; subclasses reach shared state through the GameManager passed
+/// in.
+/// </summary>
+public class BaseManager {
+
+	protected GameManager gameManager;
+
+	public BaseManager(GameManager gameManager){
+		this.gameManager = gameManager;
+	}
+
+	//用来处理声音播放
+	public virtual void PlayAudio(AudioClip audioClip){
+		
+	}
+}
