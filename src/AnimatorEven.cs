@@ -8,11 +8,11 @@ public class AnimatorEven : MonoBehaviour {
 
 	//暂停游戏
 	private void PauseEven(){
-		GameManager.GetInstance ().PauseManager ();
+		GameManager.Instance.PauseManager ();
 	}
 
 	//继续游戏
 	private void AnimatorClose(){
-		GameManager.GetInstance ().ContinueManager ();
+		GameManager.Instance.BackGame ();
 	}
 }

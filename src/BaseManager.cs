@@ -4,12 +4,13 @@ using UnityEngine;
 /// Plain class, not a MonoBehaviour; subclasses reach shared state through the GameManager passed
 /// in.
 /// </summary>
-public class BaseManager {
+public partial class BaseManager {
 
 	protected GameManager gameManager;
 
 	public BaseManager(GameManager gameManager){
 		this.gameManager = gameManager;
+		this.gameMgr = gameManager;
 	}
 
 	//用来处理声音播放

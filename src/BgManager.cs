@@ -60,22 +60,22 @@ public class BgManager : BaseManager {
 		bg2=GameObject.Find ("Bg2");
 		bg3=GameObject.Find ("Bg3");
 		//改变障碍物背景图片
-		sp1FourTable=gameManager.assetsManager.LoadObstacle("FourTable1");
-		sp2FourTable=gameManager.assetsManager.LoadObstacle("FourTable2");
-		sp1SixTable=gameManager.assetsManager.LoadObstacle("SixTable1");
-		sp2SixTable=gameManager.assetsManager.LoadObstacle("SixTable2");
+		sp1FourTable=gameManager.GameResources.ChangeSprite ("FourTable1");
+		sp2FourTable=gameManager.GameResources.ChangeSprite ("FourTable2");
+		sp1SixTable=gameManager.GameResources.ChangeSprite ("SixTable1");
+		sp2SixTable=gameManager.GameResources.ChangeSprite ("SixTable2");
 		//改变背景图
-		spBg1=gameManager.assetsManager.LoadObstacle ("Background");
-		spBgNext=gameManager.assetsManager.LoadObstacle ("Transition");
+		spBg1=gameManager.GameResources.ChangeSprite ("Background");
+		spBgNext=gameManager.GameResources.ChangeSprite ("Transition");
 		spBgOn=bg1.GetComponent<SpriteRenderer>().sprite;
 		spBg2=bg2.GetComponent<SpriteRenderer> ().sprite;
 		//屏幕高度
-		heigth=gameManager.Height;
+		heigth=gameManager.InitScreenSize;
 		//图片大小缩放
 		gameManager.SizeAdapt ();
-		bg1.transform.localScale = gameManager.GetSizeScale (bg1);
-		bg2.transform.localScale = gameManager.GetSizeScale (bg2);
-		bg3.transform.localScale = gameManager.GetSizeScale (bg3);
+		bg1.transform.localScale = gameManager.SpriteScreenScale (bg1);
+		bg2.transform.localScale = gameManager.SpriteScreenScale (bg2);
+		bg3.transform.localScale = gameManager.SpriteScreenScale (bg3);
 		//初始化参数
 		BgPosInit ();
 	}
@@ -170,63 +170,63 @@ public class BgManager : BaseManager {
 	public void BgStage(int stage){
 		switch (stage) {
 		case 10:
-			updateSpeed += updateSpeedAdd/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
+			updateSpeed += updateSpeedAdd/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
 			break;
 		case 20:
-			updateSpeed += updateSpeedAdd/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
+			updateSpeed += updateSpeedAdd/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
 			break;
 		case 30:
 			gameStage = GameEnum.GameStage.Stage_two;
-			gameManager.CanTouch ();
+			gameManager.GameVoiceoverShow ();
 			break;
 		case 35:
-			updateSpeed += updateSpeedAdd/gameManager.gameTime*heigth; //移动速度更新
+			updateSpeed += updateSpeedAdd/gameManager.InitScreenWidth*heigth; //移动速度更新
 			// Marks the background farther from the origin for the transition sprite; stage 35
-			// leaves out CanTouch.
+			// leaves out GameVoiceoverShow.
 			BgChangesInit ();
 			break;
 		case 40:
-			updateSpeed += updateSpeedAdd/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
-			gameManager.StageOk (true);
+			updateSpeed += updateSpeedAdd/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
+			gameManager.FingerParticleSystemOpen (true);
 			break;
 		case 45:
-			updateSpeed += updateSpeedAdd/gameManager.gameTime*heigth; //移动速度更新
+			updateSpeed += updateSpeedAdd/gameManager.InitScreenWidth*heigth; //移动速度更新
 			break;
 
 		case 65:
-			updateSpeed += updateSpeedAdd/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
+			updateSpeed += updateSpeedAdd/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
 			break;
 
 		case 85:
-			gameManager.CanTouch ();
+			gameManager.GameVoiceoverShow ();
 			break;
 		case 100:
-			updateSpeed += 1f/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
-			gameManager.StageOk (true);
+			updateSpeed += 1f/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
+			gameManager.FingerParticleSystemOpen (true);
 			break;
 		case 135:
-			gameManager.CanTouch ();
+			gameManager.GameVoiceoverShow ();
 			break;
 
 		case 170:
-			gameManager.CanTouch ();
+			gameManager.GameVoiceoverShow ();
 			break;
 		case 200:
-			updateSpeed += 1f/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
+			updateSpeed += 1f/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
 			break;
 		case 250:
-			updateSpeed += 1f/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
+			updateSpeed += 1f/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
 			break;
 		case 300:
-			updateSpeed += 1f/gameManager.gameTime*heigth; //移动速度更新
-			gameManager.CanTouch ();
+			updateSpeed += 1f/gameManager.InitScreenWidth*heigth; //移动速度更新
+			gameManager.GameVoiceoverShow ();
 			break;
 		}
 	}
@@ -235,7 +235,7 @@ public class BgManager : BaseManager {
 	public void BgPosInit(){
 		updateSpeed = 7f;
 		gameStage = GameEnum.GameStage.Stage_one;
-		bg1.transform.position = new Vector3 (0, gameManager.PosToSqrt (-3f), 0);
+		bg1.transform.position = new Vector3 (0, gameManager.ScreenAdapt (-3f), 0);
 		// bg2 starts exactly one background height (heigth*2) above bg1; BgMove depends on that
 		// spacing.
 		bg2.transform.position = new Vector3 (0, bg1.transform.position.y+heigth*2, 0);
@@ -249,8 +249,8 @@ public class BgManager : BaseManager {
 		isSwitchStage2 = false;
 		isTouch3 = false;
 		isTouch4 = false;
-		// Example: with gameTime 2 and heigth 5, 7 becomes 7/2*5 = 17.5 units per second.
-		updateSpeed = updateSpeed/gameManager.gameTime *heigth;
+		// Example: with InitScreenWidth 2 and heigth 5, 7 becomes 7/2*5 = 17.5 units per second.
+		updateSpeed = updateSpeed/gameManager.InitScreenWidth *heigth;
 	}
 
 	//障碍物添加1

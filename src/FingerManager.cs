@@ -102,7 +102,7 @@ public class FingerManager : BaseManager {
 	}
 
 	//播放音效
-	public virtual void SourcePlay(AudioClip audioClip){
+	public override void SourcePlay(AudioClip audioClip){
 		PlayAudio (audioClip);
 	}
 
@@ -243,11 +243,11 @@ public class FingerManager : BaseManager {
 
 	//坐标计算
 	Vector3 PosGet(Vector3 pos){
-		return gameManager.GetSizeScale (pos);
+		return gameManager.ScreenAdapt (pos);
 	}
 	//坐标计算2d
 	float PosToSqrt(float f){
-		return gameManager.PosToSqrt (f);
+		return gameManager.ScreenAdapt (f);
 	}
 
 }

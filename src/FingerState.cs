@@ -9,11 +9,11 @@ public class FingerState : MonoBehaviour {
 
 	//被碰撞，挂了
 	void OnTriggerEnter2D(Collider2D c){
-		GameManager.GetInstance ().GameOverMan (gameObject);
+		GameManager.Instance.GameOverAnimation (gameObject);
 	}
 
 	//游戏结束
 	void GameOver(){
-		GameManager.GetInstance ().GameOver ();
+		GameManager.Instance.GameOver ();
 	}
 }

@@ -112,12 +112,10 @@ public class GameManager : MonoBehaviour
     {
         //初始化相关属性;
         initScreenWidth = InitScreenSize;
-        // Integer division throughout: a 1920-pixel-high screen gives 1920 / 2 / 100 = 9, and a
-        // 1000-pixel-high one gives 5, not 5.0.
-        mainCamera.orthographicSize = Screen.height / DEVICE_SCREEN / MAP_UNIT;
+        SizeAdapt();
         // Music volume is capped at 0.8 whatever the saved setting is.
-        GameAudioSource.volume = PlayerDate.PlayerDataSava.BGM > 0.8f ? 0.8f :PlayerDate.PlayerDataSava.BGM;
-        isSetDev = PlayerDate.PlayerDataSava.Develops == 1 ? true : false;
+        GameAudioSource.volume = PlayerDate.PlayerDataSava.BGMVolume > 0.8f ? 0.8f :PlayerDate.PlayerDataSava.BGMVolume;
+        isSetDev = PlayerDate.PlayerDataSava.SoundEffects == 1 ? true : false;
         gameUISource = GetComponent<AudioSource>();
 
         //初始化管理器;
@@ -130,10 +128,18 @@ public class GameManager : MonoBehaviour
 
         //初始化各项参数;
         bgMagager.Init();
+        ObstacleInit();
         fingerManager.Init();
         // UIManager goes last; on first run it calls GameStop, which needs fingerManager already
         // built.
         uiManager.Init();      
+    }
+    //相机尺寸适配
+    public void SizeAdapt()
+    {
+        // Integer division throughout: a 1920-pixel-high screen gives 1920 / 2 / 100 = 9, and a
+        // 1000-pixel-high one gives 5, not 5.0.
+        mainCamera.orthographicSize = Screen.height / DEVICE_SCREEN / MAP_UNIT;
     }
     //障碍物游戏初始化
     public void ObstacleInit()
@@ -143,7 +149,7 @@ public class GameManager : MonoBehaviour
     //音源控制
     private void SourceChange(BaseManager baseManager, int index)
     {
-        // Sound effects play only when the saved Develops flag equals 1.
+        // Sound effects play only when the saved SoundEffects value equals 1.
         if(isSetDev == false)
         {
             return;
@@ -158,9 +164,9 @@ public class GameManager : MonoBehaviour
         // 1 registers the copy with the left-side pool, 2 with the other one; any other value
         // leaves the copy inactive and unregistered.
         if (directionLeft == 1)
-            bgMagager.ToGetInstanceLeft(ob);
+            bgMagager.Obstacle1Add(ob);
         if(directionLeft ==2)
-            bgMagager.ToGetInstance(ob);
+            bgMagager.Obstacle2Add(ob);
     }
     //精灵铺满屏幕的缩放
     public Vector3 SpriteScreenScale(GameObject obj)
@@ -177,7 +183,7 @@ public class GameManager : MonoBehaviour
     //背景位置初始化
     public void BgPosInit()
     {
-        bgMagager.ToBgInitPos();
+        bgMagager.BgPosInit();
     }
     //屏幕适配换算
     public float ScreenAdapt(float value)
@@ -195,19 +201,19 @@ public class GameManager : MonoBehaviour
     {
         // Set first so Update stops scrolling before the closing animation runs.
         isGameOver = true;
-        fingerManager.ClosePS();
-        fingerManager.OpenEyeClose(eyeClose);
+        fingerManager.GameOverParticleSystemClose();
+        fingerManager.GameOverAnimatorOpen(eyeClose);
         SourceChange(fingerManager, 2);
     }
     //游戏结束动画关闭
     public void GameOverAnimationClose()
     {
-        fingerManager.EyeCloseUnable();
+        fingerManager.GameOverAnimatorClose();
     }
     //手手动画开启
     public void FingerAnimatorEnabled()
     {
-        fingerManager.FingerAnimatorEnabld();
+        fingerManager.AnimatorEnabled();
     }
     //游戏初始化
     public void Restart()
@@ -217,8 +223,9 @@ public class GameManager : MonoBehaviour
         gameAudioSource.clip = gameResources.SourceChange(3);
         gameAudioSource.loop = true;
         gameAudioSource.Play();
-        bgMagager.GameInit();
-        fingerManager.FingerInit();
+        bgMagager.Restart();
+        fingerManager.Restart();
+        GameOverAnimationClose();
         isGameOver = false;
         // Both flags are cleared so Update resumes scrolling.
         isGameStart = false;
@@ -228,12 +235,17 @@ public class GameManager : MonoBehaviour
     {
         int score = uiManager.AddScore();
         // The background reacts to the new score, which keeps rising past the 999 display cap.
-        bgMagager.BgPosChange(score);
+        bgMagager.BgStage(score);
     }
     //分数显示
     public void ScoreNumbersChange(int score, Image[] numbersImages, int space = 0)
     {
         PlayerDate.PlayerDataSava.ScoreNumbersChanges(score, numbersImages, space, false);
+    }
+    //暂停游戏
+    public void PauseManager()
+    {
+        uiManager.GamePause(null);
     }
     //返回游戏
     public void BackGame()
@@ -288,7 +300,7 @@ public class GameManager : MonoBehaviour
     {
         // true means stopped: it is the same flag Update and GamePause test.
         isGameStart = state;
-        fingerManager.UIPauseSet(isGameStart);
+        fingerManager.ParticleSystemPlay(isGameStart);
         FingerAnimatorEnabled();
         
     }
@@ -312,7 +324,7 @@ public class GameManager : MonoBehaviour
     //开启或关闭骨头移动音效
     public void FingerParticleSystemOpen(bool isPlay)
     {
-        fingerManager.FingerParticleSystemOpen(isPlay);
+        fingerManager.ParticleSystemOpen(isPlay);
     }
     #endregion
 

@@ -32,13 +32,13 @@ public class GameStartManager : MonoBehaviour
         // Draws the best score centred, starting at image index 1 among the HistoryScore children.
         PlayerDate.PlayerDataSava.ScoreNumbersChanges(PlayerDate.PlayerDataSava.HistoryScore, GameObject.Find("HistoryScore").GetComponentsInChildren<Image>(), 1,true);
 
-        EventTriggerListener.Get(GameObject.Find("GameStart")).OnClick = this.GameStart;
-        EventTriggerListener.Get(GameObject.Find("Options")).OnClick = this.OptionSetActive;
-        EventTriggerListener.Get(GameObject.Find("Quit")).OnClick = this.QuitGame;
-        EventTriggerListener.Get(GameObject.Find("Close")).OnClick = this.OptionSetActive;
+        EventTriggerListener.Get(GameObject.Find("GameStart")).onClick = this.GameStart;
+        EventTriggerListener.Get(GameObject.Find("Options")).onClick = this.OptionSetActive;
+        EventTriggerListener.Get(GameObject.Find("Quit")).onClick = this.QuitGame;
+        EventTriggerListener.Get(GameObject.Find("Close")).onClick = this.OptionSetActive;
         // Music volume is written to storage only from this drag callback and from the
         // first-launch default below.
-        EventTriggerListener.Get(this.mBGMVolumeSlider.gameObject).OnDrag = this.BGMVolume;
+        EventTriggerListener.Get(this.mBGMVolumeSlider.gameObject).onDrag = this.BGMVolume;
 
         this.mSoundEffectsSwitch.onClick.AddListener(SoundEffectsSwitch);
         // On first launch there is no "BGM" key, so 1 is stored and shown. The setter returns its
@@ -48,7 +48,7 @@ public class GameStartManager : MonoBehaviour
 
         // Relies on mOptionsObj having been found at the top of Init.
         this.mOptionAnimator = this.mOptionsObj.GetComponent<Animator>();
-        GameResources.GetDatas();
+        GameResources.GetInstance();
     }
 
     /// <summary>

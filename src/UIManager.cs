@@ -109,14 +109,14 @@ public class UIManager : BaseManager
         toggleList.Add(toggleRestart);
         toggleList.Add(toggleDevelopQuitGame);
         //引导页初始化
-        if (PlayerDate.PlayerDataSava.LookB("First"))
+        if (PlayerDate.PlayerDataSava.HasKey("First"))
         {
             GameHintObj.SetActive(false);
         }
         else
         {
             EventTriggerListener.Get(GameHintObj).onClick = GameHint;
-            PlayerDate.PlayerDataSava.AddFirstKey();
+            PlayerDate.PlayerDataSava.SetFristGame();
             // Holds the game stopped until GameHint closes the hint.
             gameMgr.GameStop(true);
         }
@@ -146,7 +146,7 @@ public class UIManager : BaseManager
             gameMgr.ScoreNumbersChange(MAXSCORE, showNowScoreImages);
         }
         // Receives the uncapped score even when 999 is shown.
-        PlayerDate.PlayerDataSava.NowScoreSaves(currentScore);
+        PlayerDate.PlayerDataSava.SetHistoryScore(currentScore);
     }
     //加分
     public int AddScore()

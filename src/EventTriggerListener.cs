@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Hands the event system's pointer click, pointer down and drag events on to delegates that take
+/// the GameObject; Get adds the listener to an object once.
+/// </summary>
+public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IDragHandler
+{
+    public delegate void VoidDelegate(GameObject go);
+    public VoidDelegate onClick;
+    public VoidDelegate onDown;
+    public VoidDelegate onDrag;
+
+    //获取或添加监听
+    public static EventTriggerListener Get(GameObject go)
+    {
+        EventTriggerListener listener = go.GetComponent<EventTriggerListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<EventTriggerListener>();
+        }
+        return listener;
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (onClick != null) onClick(gameObject);
+    }
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        if (onDown != null) onDown(gameObject);
+    }
+
+    public void OnDrag(PointerEventData eventData)
+    {
+        if (onDrag != null) onDrag(gameObject);
+    }
+}
