@@ -125,10 +125,11 @@ public class GameHost
     private static string Show(GameObject go)
     {
         string parts = string.Join(", ", go.GetComponents<Component>().Where(c => c.ToString() != c.GetType().ToString()).Select(c => c.ToString()));
-        string digits = string.Join(" ", Enumerable.Range(0, go.transform.childCount)
-            .Select(i => go.transform.GetChild(i).GetComponent<Image>()).Where(i => i != null).Select(i => i.sprite == null ? "none" : i.sprite.name));
+        // Active children, by the sprite of their image (the digits of a score) or else by name.
+        string children = string.Join(" ", Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject)
+            .Where(c => c.activeSelf).Select(c => c.GetComponent<Image>() == null ? c.name : c.GetComponent<Image>().sprite == null ? "none" : c.GetComponent<Image>().sprite.name));
         return go.name + ": " + (go.activeSelf ? "active" : "inactive") + ", position " + go.transform.position + ", scale " + go.transform.localScale
-            + (parts.Length > 0 ? ", " + parts : "") + (digits.Length > 0 ? ", digits " + digits : "");
+            + (parts.Length > 0 ? ", " + parts : "") + (children.Length > 0 ? ", shows " + children : "");
     }
 
     private static void RegisterAssets()
