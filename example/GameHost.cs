@@ -67,8 +67,8 @@ public class GameHost
 
     private void Execute(string[] words)
     {
-        // The object's name is the rest of the line, but for the value or method that ends drag and event.
-        string name = string.Join(" ", words.Skip(1).Take(words[0] == "drag" || words[0] == "event" ? words.Length - 2 : words.Length));
+        // The object's name is the rest of the line, but for the value or method that ends slide and event.
+        string name = string.Join(" ", words.Skip(1).Take(words[0] == "slide" || words[0] == "event" ? words.Length - 2 : words.Length));
         switch (words[0])
         {
             case "frames":
@@ -84,10 +84,8 @@ public class GameHost
             case "down":
                 foreach (IPointerDownHandler handler in Find(name).GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData());
                 break;
-            case "drag":
-                GameObject dragged = Find(name);
-                dragged.GetComponent<Slider>().value = Number(words.Last());
-                foreach (IDragHandler handler in dragged.GetComponents<IDragHandler>()) handler.OnDrag(new PointerEventData());
+            case "slide":
+                Find(name).GetComponent<Slider>().value = Number(words.Last());
                 break;
             case "trigger":
                 Find(name).SendMessage("OnTriggerEnter2D", null);

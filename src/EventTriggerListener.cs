@@ -2,15 +2,14 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Hands the event system's pointer click, pointer down and drag events on to delegates that take
-/// the GameObject; Get adds the listener to an object once.
+/// Hands the event system's pointer click and pointer down events on to delegates that take the
+/// GameObject; Get adds the listener to an object once.
 /// </summary>
-public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IDragHandler
+public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointerDownHandler
 {
     public delegate void VoidDelegate(GameObject go);
     public VoidDelegate onClick;
     public VoidDelegate onDown;
-    public VoidDelegate onDrag;
 
     //获取或添加监听
     public static EventTriggerListener Get(GameObject go)
@@ -31,10 +30,5 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler, IPointe
     public void OnPointerDown(PointerEventData eventData)
     {
         if (onDown != null) onDown(gameObject);
-    }
-
-    public void OnDrag(PointerEventData eventData)
-    {
-        if (onDrag != null) onDrag(gameObject);
     }
 }

@@ -36,9 +36,9 @@ public class GameStartManager : MonoBehaviour
         EventTriggerListener.Get(GameObject.Find("Options")).onClick = this.OptionSetActive;
         EventTriggerListener.Get(GameObject.Find("Quit")).onClick = this.QuitGame;
         EventTriggerListener.Get(GameObject.Find("Close")).onClick = this.OptionSetActive;
-        // Music volume is written to storage only from this drag callback and from the
-        // first-launch default below.
-        EventTriggerListener.Get(this.mBGMVolumeSlider.gameObject).onDrag = this.BGMVolume;
+        // Music volume is written to storage on every change of the slider (drag, click on the
+        // track or key) and from the first-launch default below.
+        this.mBGMVolumeSlider.onValueChanged.AddListener(delegate { this.BGMVolume(this.mBGMVolumeSlider.gameObject); });
 
         this.mSoundEffectsSwitch.onClick.AddListener(SoundEffectsSwitch);
         // On first launch there is no "BGM" key, so 1 is stored and shown. The setter returns its

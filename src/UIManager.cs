@@ -387,6 +387,7 @@ public class UIManager : BaseManager
         GameObject.Destroy(renderTexture);
 
         byte[] bytes = screenShot.EncodeToPNG();
+        GameObject.Destroy(screenShot);
         string filename = Application.persistentDataPath + "/Screenshot.png";
         // Overwrites the same file on each share.
         File.WriteAllBytes(filename, bytes);

@@ -42,11 +42,6 @@ namespace UnityEngine.EventSystems
     {
         void OnPointerDown(PointerEventData eventData);
     }
-
-    public interface IDragHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
 }
 
 namespace UnityEngine.UI
@@ -62,7 +57,20 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
+        public UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        private float current;
+
+        // A new value fires onValueChanged.
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                if (current == value) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
 
         public override string ToString() { return "slider " + value; }
     }

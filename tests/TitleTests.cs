@@ -33,7 +33,7 @@ public class TitleTests : HostTest
     {
         Assert.Equal(1, Get<Slider>("BGMVolume").value);
         Assert.Equal(1, PlayerPrefs.GetFloat("BGM"));
-        Run("drag BGMVolume 0.25");
+        Run("slide BGMVolume 0.25");
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("BGM"));
     }
 
