@@ -1,10 +1,9 @@
 using UnityEngine;
 /// <summary>
-/// Base for the plain-class managers; holds the GameManager they call back into.
+/// Base for the plain-class managers; GameManager hands them sounds to play through SourcePlay.
 /// </summary>
 public partial class BaseManager
 {
-    protected GameManager gameMgr;
     //音源播放字类实现
     public virtual void SourcePlay(AudioClip audioClip) { }
 }

@@ -10,7 +10,6 @@ public partial class BaseManager {
 
 	public BaseManager(GameManager gameManager){
 		this.gameManager = gameManager;
-		this.gameMgr = gameManager;
 	}
 
 	//用来处理声音播放

@@ -123,7 +123,7 @@ public class GameManager : MonoBehaviour
         fingerManager = new FingerManager(this);
         obstacleManager = new ObstacleManager(this);
         uiManager = new UIManager(this);
-        // Must come before the Init calls below, since UIManager.Init reads gameMgr.GameResources.
+        // Must come before the Init calls below, since UIManager.Init reads GameResources.
         gameResources = GameResources.GetInstance();
 
         //初始化各项参数;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ObstacleManager : BaseManager
 {
-    public ObstacleManager(GameManager gameMgr) : base(gameMgr)
+    public ObstacleManager(GameManager gameManager) : base(gameManager)
     {
         
     }
@@ -25,8 +25,8 @@ public class ObstacleManager : BaseManager
         {
             for (int i = 0; i < obstacleArray.Length; i++)
             {
-                gameMgr.InitObstacle(obstacleArray[i] as GameObject, 1);
-                gameMgr.InitObstacle(obstacleArray[i] as GameObject, 2);
+                gameManager.InitObstacle(obstacleArray[i] as GameObject, 1);
+                gameManager.InitObstacle(obstacleArray[i] as GameObject, 2);
             }
         }
     }

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// </summary>
 public class UIManager : BaseManager
 {
-    public UIManager(GameManager gameMgr) : base(gameMgr)
+    public UIManager(GameManager gameManager) : base(gameManager)
     {
           
     }
@@ -65,9 +65,9 @@ public class UIManager : BaseManager
         //SDK基础初始化;
         ShareInit();
         //获取游戏物体;     
-        voiceoverSprite = gameMgr.GameResources.ButtonVoiceovers;
+        voiceoverSprite = gameManager.GameResources.ButtonVoiceovers;
         // Null if no ChangeObject prefab uses a sprite named "PauseMenu_1".
-        fryingTableSprite = gameMgr.GameResources.ChangeSprite("PauseMenu_1");//转锅图片
+        fryingTableSprite = gameManager.GameResources.ChangeSprite("PauseMenu_1");//转锅图片
         uiCanvas = GameObject.Find("Canvas").GetComponent<Canvas>();
         showCurrScoreImages = GameObject.Find("Score").GetComponentsInChildren<Image>();
         showNowScoreImages = GameObject.Find("NowScore").GetComponentsInChildren<Image>();
@@ -99,7 +99,7 @@ public class UIManager : BaseManager
         gameOverAnimator = GameOverObj.GetComponent<Animator>();
         voiceoverAnimator = GameVoiceoverObj.GetComponent<Animator>();
         currentScore = MINSCORE;
-        gameMgr.ScoreNumbersChange(0, showCurrScoreImages,1);
+        gameManager.ScoreNumbersChange(0, showCurrScoreImages,1);
         GameOverObj.SetActive(false);
         //重新开始、返回标题按钮事件
         toggleRestart = GameObject.Find("Restart").GetComponent<Toggle>();
@@ -118,7 +118,7 @@ public class UIManager : BaseManager
             EventTriggerListener.Get(GameHintObj).onClick = GameHint;
             PlayerDate.PlayerDataSava.SetFristGame();
             // Holds the game stopped until GameHint closes the hint.
-            gameMgr.GameStop(true);
+            gameManager.GameStop(true);
         }
     }
     //音频调取类
@@ -135,15 +135,15 @@ public class UIManager : BaseManager
     private void ShowMaxScore()
     {
         //最高分显示;
-        gameMgr.ScoreNumbersChange(PlayerDate.PlayerDataSava.HistoryScore,showMaxScoreImages);
+        gameManager.ScoreNumbersChange(PlayerDate.PlayerDataSava.HistoryScore,showMaxScoreImages);
         //当前得分显示;
         if(currentScore < MAXSCORE)
         {
-            gameMgr.ScoreNumbersChange(currentScore, showNowScoreImages);
+            gameManager.ScoreNumbersChange(currentScore, showNowScoreImages);
         }
         else
         {
-            gameMgr.ScoreNumbersChange(MAXSCORE, showNowScoreImages);
+            gameManager.ScoreNumbersChange(MAXSCORE, showNowScoreImages);
         }
         // Receives the uncapped score even when 999 is shown.
         PlayerDate.PlayerDataSava.SetHistoryScore(currentScore);
@@ -154,7 +154,7 @@ public class UIManager : BaseManager
         currentScore++;
         // Above 999 the counter keeps its last shown digits.
         if(currentScore <= MAXSCORE)      //得分越界;
-            gameMgr.ScoreNumbersChange(currentScore, showCurrScoreImages, 1);
+            gameManager.ScoreNumbersChange(currentScore, showCurrScoreImages, 1);
         return currentScore;
     }
     //界面音效出现
@@ -182,17 +182,17 @@ public class UIManager : BaseManager
         // Locks the other toggles while the delayed restart is pending; InvokeRestart toggles them
         // back.
         ToggleEnabled(toggleRestart);
-        gameMgr.UIRestart();
+        gameManager.UIRestart();
     }
     //重启游戏
     //暂时由全局调用，游戏重启功能;
     public void InvokeRestart()
     {
         currentScore = MINSCORE;
-        gameMgr.ScoreNumbersChange(0, showCurrScoreImages,1);
+        gameManager.ScoreNumbersChange(0, showCurrScoreImages,1);
         GameOverObj.SetActive(false);
         ToggleEnabled(toggleRestart);
-        gameMgr.Restart();     
+        gameManager.Restart();     
     }
     //开关互斥切换:
     private void ToggleEnabled(Toggle toggle)
@@ -215,12 +215,12 @@ public class UIManager : BaseManager
     public void GamePause(GameObject gameObject)
     {
         // Ignored while already stopped or after game over, so pause cannot stack.
-        if (gameMgr.IsGameStart|| gameMgr.IsGameOver)
+        if (gameManager.IsGameStart|| gameManager.IsGameOver)
             return;
         //按钮贴图处理
         GamePauseBtnObj.GetComponent<Image>().sprite = fryingTableSprite;
         GamePauseObj.GetComponent<Animator>().SetBool("isPause", true);
-        gameMgr.GameStop(true);
+        gameManager.GameStop(true);
         // Disabled here; BackGame also disables it, and nothing shown turns it back on.
         GamePauseBtnObj.GetComponent<Button>().enabled = false;
     }
@@ -230,13 +230,13 @@ public class UIManager : BaseManager
         if (isPlay == false)
             return;
         ToggleEnabled(toggleBackGame);
-        gameMgr.UIBackGame();
+        gameManager.UIBackGame();
     }
     public void BackGame()
     {
         GamePauseBtnObj.GetComponent<Button>().enabled = false;
         GamePauseBtnObj.GetComponent<Image>().sprite = offPause;
-        gameMgr.GameStop(false);
+        gameManager.GameStop(false);
         // Second flip for the toggle already flipped in BackGame(bool), unlocking the menu.
         ToggleEnabled(toggleBackGame);
     }
@@ -251,7 +251,7 @@ public class UIManager : BaseManager
             return;
         // This and BackGameStart both end in UIQuitScene; only the toggle they lock differs.
         ToggleEnabled(toggleDevelopQuitGame);
-        gameMgr.UIQuitScene();
+        gameManager.UIQuitScene();
     }
     //返回游戏标题界面;
     private void BackGameStart(bool result)
@@ -259,7 +259,7 @@ public class UIManager : BaseManager
         if (result == false)
             return;
         ToggleEnabled(toggleBackStart);
-        gameMgr.UIQuitScene();
+        gameManager.UIQuitScene();
     }
     //由全局动画解锁时调用，切换场景功能;
     public void QuitScene()
@@ -273,7 +273,7 @@ public class UIManager : BaseManager
         if (result == false)
             return;
         ToggleEnabled(toggleQuitGame);
-        gameMgr.UIPauseQuitGame();
+        gameManager.UIPauseQuitGame();
     }
     public void QuitGame()
     {
@@ -283,7 +283,7 @@ public class UIManager : BaseManager
     private void ShareInit()
     {
         // ShareSDK must sit on the GameManager object, or the handler assignments throw.
-        shareSDK = gameMgr.GetComponent<ShareSDK>();
+        shareSDK = gameManager.GetComponent<ShareSDK>();
         shareSDK.authHandler = OnAuthResultHandler;
         shareSDK.shareHandler = OnShareResultHandler;
         shareSDK.showUserHandler = OnGetUserInfoResultHandler;
@@ -397,7 +397,7 @@ public class UIManager : BaseManager
     private void GameHint(GameObject obj)
     {
         GameHintObj.SetActive(false);
-        gameMgr.GameStop(false);
+        gameManager.GameStop(false);
     }
     #endregion
 }
