@@ -11,9 +11,4 @@ public partial class BaseManager {
 	public BaseManager(GameManager gameManager){
 		this.gameManager = gameManager;
 	}
-
-	//用来处理声音播放
-	public virtual void PlayAudio(AudioClip audioClip){
-		
-	}
 }

@@ -91,7 +91,7 @@ public class FingerManager : BaseManager {
 	}
 
 	//音乐处理
-	public override void PlayAudio(AudioClip audioClip){
+	public override void SourcePlay(AudioClip audioClip){
 		
 		// Loaded lazily on first use; needs an AudioSource on LeftFinger.
 		if (audioSource == null) {
@@ -99,11 +99,6 @@ public class FingerManager : BaseManager {
 		}
 		audioSource.clip = audioClip;
 		audioSource.Play ();
-	}
-
-	//播放音效
-	public override void SourcePlay(AudioClip audioClip){
-		PlayAudio (audioClip);
 	}
 
 	public void Update(){
