@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour
             return _instance;
         }
     }
-    private BgManager bgMagager;
+    private BgManager bgManager;
     private FingerManager fingerManager;
     private ObstacleManager obstacleManager;
     private UIManager uiManager;
@@ -102,7 +102,7 @@ public class GameManager : MonoBehaviour
         {
             return;
         }
-        bgMagager.Update();
+        bgManager.Update();
         fingerManager.Update();
     }
 
@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour
         gameUISource = GetComponent<AudioSource>();
 
         //初始化管理器;
-        bgMagager = new BgManager(this);
+        bgManager = new BgManager(this);
         fingerManager = new FingerManager(this);
         obstacleManager = new ObstacleManager(this);
         uiManager = new UIManager(this);
@@ -127,7 +127,7 @@ public class GameManager : MonoBehaviour
         gameResources = GameResources.GetInstance();
 
         //初始化各项参数;
-        bgMagager.Init();
+        bgManager.Init();
         ObstacleInit();
         fingerManager.Init();
         // UIManager goes last; on first run it calls GameStop, which needs fingerManager already
@@ -164,9 +164,9 @@ public class GameManager : MonoBehaviour
         // 1 registers the copy with the left-side pool, 2 with the other one; any other value
         // leaves the copy inactive and unregistered.
         if (directionLeft == 1)
-            bgMagager.Obstacle1Add(ob);
+            bgManager.Obstacle1Add(ob);
         if(directionLeft ==2)
-            bgMagager.Obstacle2Add(ob);
+            bgManager.Obstacle2Add(ob);
     }
     //精灵铺满屏幕的缩放
     public Vector3 SpriteScreenScale(GameObject obj)
@@ -183,7 +183,7 @@ public class GameManager : MonoBehaviour
     //背景位置初始化
     public void BgPosInit()
     {
-        bgMagager.BgPosInit();
+        bgManager.BgPosInit();
     }
     //屏幕适配换算
     public float ScreenAdapt(float value)
@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour
         gameAudioSource.clip = gameResources.SourceChange(3);
         gameAudioSource.loop = true;
         gameAudioSource.Play();
-        bgMagager.Restart();
+        bgManager.Restart();
         fingerManager.Restart();
         GameOverAnimationClose();
         isGameOver = false;
@@ -235,7 +235,7 @@ public class GameManager : MonoBehaviour
     {
         int score = uiManager.AddScore();
         // The background reacts to the new score, which keeps rising past the 999 display cap.
-        bgMagager.BgStage(score);
+        bgManager.BgStage(score);
     }
     //分数显示
     public void ScoreNumbersChange(int score, Image[] numbersImages, int space = 0)
