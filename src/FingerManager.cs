@@ -48,8 +48,8 @@ public class FingerManager : BaseManager {
 
 		// Speeds are in the same scaled units as the positions, so the fingers take the same time
 		// to move on every screen.
-		toTouchSpeed = PosToSqrt (toTouchSpeed); 
-		touchSpeed = PosToSqrt (touchSpeed);
+		toTouchSpeed = PosGet (toTouchSpeed); 
+		touchSpeed = PosGet (touchSpeed);
 		//设置大小
 		fingerLeft.transform.localScale = PosGet (fingerLeft.transform.localScale);
 		fingerRight.transform.localScale = PosGet (fingerRight.transform.localScale);
@@ -62,8 +62,8 @@ public class FingerManager : BaseManager {
 		//设置触摸左右移动的位置
 		startFingerLift = fingerLeft.transform.position;
 		startFingerRight = fingerRight.transform.position;
-		endFingerLeft = new Vector3 (PosToSqrt (-2f), fingerLeft.transform.position.y, 0);
-		endFingerRight = new Vector3 (PosToSqrt (2f), fingerRight.transform.position.y, 0);
+		endFingerLeft = new Vector3 (PosGet (-2f), fingerLeft.transform.position.y, 0);
+		endFingerRight = new Vector3 (PosGet (2f), fingerRight.transform.position.y, 0);
 		//设置计分板
 		scoreBound = GameObject.Find ("ScoreBoundary");
 		scoreBound.transform.localScale = PosGet(scoreBound.transform.localScale);
@@ -241,7 +241,7 @@ public class FingerManager : BaseManager {
 		return gameManager.ScreenAdapt (pos);
 	}
 	//坐标计算2d
-	float PosToSqrt(float f){
+	float PosGet(float f){
 		return gameManager.ScreenAdapt (f);
 	}
 
