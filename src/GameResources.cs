@@ -11,10 +11,10 @@ public class GameResources
     #region 属性:
     private Dictionary<int, AudioClip> gameAudioClipDic = new Dictionary<int, AudioClip>();    //语音文件;
     private Dictionary<string, Sprite> gameSpriteDic = new Dictionary<string, Sprite>();    //游戏物体;
-    private AudioClip ft;
-    private AudioClip dfted;
-    private AudioClip bk;
-    private AudioClip bg;
+    private AudioClip tick;
+    private AudioClip defeated;
+    private AudioClip broken;
+    private AudioClip bgm;
     private const string FILEPATH = "Sound/";    //声音文件路径
     private Object[] voiceovers;
     private Sprite backgroundSprite;        //背景图片;
@@ -60,15 +60,15 @@ public class GameResources
     //资源初始化
     private void Init()
     {
-        ft = Resources.Load(FILEPATH+"tick") as AudioClip;
-        dfted = Resources.Load(FILEPATH+"defeated") as AudioClip;
-        bk = Resources.Load(FILEPATH+"broken") as AudioClip;
-        bg = Resources.Load(FILEPATH+"bgm") as AudioClip;
+        tick = Resources.Load(FILEPATH+"tick") as AudioClip;
+        defeated = Resources.Load(FILEPATH+"defeated") as AudioClip;
+        broken = Resources.Load(FILEPATH+"broken") as AudioClip;
+        bgm = Resources.Load(FILEPATH+"bgm") as AudioClip;
         // Keys used by callers: 0 tick, 1 defeated, 2 broken, 3 music.
-        gameAudioClipDic.Add(0, ft);
-        gameAudioClipDic.Add(1, dfted);
-        gameAudioClipDic.Add(2, bk);
-        gameAudioClipDic.Add(3, bg);
+        gameAudioClipDic.Add(0, tick);
+        gameAudioClipDic.Add(1, defeated);
+        gameAudioClipDic.Add(2, broken);
+        gameAudioClipDic.Add(3, bgm);
 
         //口语板
         voiceovers = Resources.LoadAll("Sound/voice/", typeof(AudioClip));
