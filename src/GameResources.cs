@@ -36,11 +36,11 @@ public class GameResources
         get { return buttonVoiceovers; }
     }
     private Object[] buttonVoiceovers;       //口语板
-    public Object[] ObstacleManager
+    public Object[] ObstaclePrefabs
     {
-        get { return obstacleManager; }
+        get { return obstaclePrefabs; }
     }
-    private Object[] obstacleManager;
+    private Object[] obstaclePrefabs;
     //单例模式
     private static GameResources _instance;
     //私有构造方法;
@@ -85,7 +85,7 @@ public class GameResources
         //口语板;
         buttonVoiceovers = Resources.LoadAll("Voiceover",typeof(Sprite));
         //障碍物预制体
-        obstacleManager = Resources.LoadAll("Prefab/Obstacle", typeof(GameObject));
+        obstaclePrefabs = Resources.LoadAll("Prefab/Obstacle", typeof(GameObject));
     }
     //外界游戏资源调取方法;
     public Sprite ChangeSprite(string cs)
