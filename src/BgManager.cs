@@ -60,13 +60,13 @@ public class BgManager : BaseManager {
 		bg2=GameObject.Find ("Bg2");
 		bg3=GameObject.Find ("Bg3");
 		//改变障碍物背景图片
-		sp1FourTable=gameManager.GameResources.ChangeSprite ("FourTable1");
-		sp2FourTable=gameManager.GameResources.ChangeSprite ("FourTable2");
-		sp1SixTable=gameManager.GameResources.ChangeSprite ("SixTable1");
-		sp2SixTable=gameManager.GameResources.ChangeSprite ("SixTable2");
+		sp1FourTable=gameManager.GameResources.ChangeSprite (GameResources.FOURTABLEONE);
+		sp2FourTable=gameManager.GameResources.ChangeSprite (GameResources.FOURTABLETWO);
+		sp1SixTable=gameManager.GameResources.ChangeSprite (GameResources.SIXTABLEONE);
+		sp2SixTable=gameManager.GameResources.ChangeSprite (GameResources.SIXTABLETWO);
 		//改变背景图
-		spBg1=gameManager.GameResources.ChangeSprite ("Background");
-		spBgNext=gameManager.GameResources.ChangeSprite ("Transition");
+		spBg1=gameManager.GameResources.ChangeSprite (GameResources.BACKGROUND);
+		spBgNext=gameManager.GameResources.ChangeSprite (GameResources.TRANSITION);
 		spBgOn=bg1.GetComponent<SpriteRenderer>().sprite;
 		spBg2=bg2.GetComponent<SpriteRenderer> ().sprite;
 		//屏幕高度

@@ -67,7 +67,7 @@ public class UIManager : BaseManager
         //获取游戏物体;     
         voiceoverSprite = gameManager.GameResources.ButtonVoiceovers;
         // Null if no ChangeObject prefab uses a sprite named "PauseMenu_1".
-        fryingTableSprite = gameManager.GameResources.ChangeSprite("PauseMenu_1");//转锅图片
+        fryingTableSprite = gameManager.GameResources.ChangeSprite(GameResources.PAUSEMENU);//转锅图片
         uiCanvas = GameObject.Find("Canvas").GetComponent<Canvas>();
         showCurrScoreImages = GameObject.Find("Score").GetComponentsInChildren<Image>();
         showNowScoreImages = GameObject.Find("NowScore").GetComponentsInChildren<Image>();
