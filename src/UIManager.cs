@@ -99,7 +99,7 @@ public class UIManager : BaseManager
         gameOverAnimator = GameOverObj.GetComponent<Animator>();
         voiceoverAnimator = GameVoiceoverObj.GetComponent<Animator>();
         currentScore = MINSCORE;
-        gameManager.ScoreNumbersChange(0, showCurrScoreImages,1);
+        gameManager.ScoreNumbersChange(MINSCORE, showCurrScoreImages,1);
         GameOverObj.SetActive(false);
         //重新开始、返回标题按钮事件
         toggleRestart = GameObject.Find("Restart").GetComponent<Toggle>();
@@ -189,7 +189,7 @@ public class UIManager : BaseManager
     public void InvokeRestart()
     {
         currentScore = MINSCORE;
-        gameManager.ScoreNumbersChange(0, showCurrScoreImages,1);
+        gameManager.ScoreNumbersChange(MINSCORE, showCurrScoreImages,1);
         GameOverObj.SetActive(false);
         ToggleEnabled(toggleRestart);
         gameManager.Restart();     
