@@ -267,10 +267,8 @@ public class BgManager : BaseManager {
 
 	//改变背景图
 	void BgChangesInit(){
-		Vector3 pos1=bg1.transform.position;
-		float pos1Y=pos1.y;
-		Vector3 pos2=bg2.transform.position;
-		float pos2Y=pos2.y;
+		float pos1Y=bg1.transform.position.y;
+		float pos2Y=bg2.transform.position.y;
 		//里面小了执行
 		if (Mathf.Abs (pos1Y) > Mathf.Abs (pos2Y)) {
 			isTouch=true;	

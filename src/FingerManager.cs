@@ -113,12 +113,11 @@ public class FingerManager : BaseManager {
 			isTouchLift = false;
 			isTouchRight = false;
 			for (int i = 0; i < Input.touchCount; i++) {
-				Touch touch= Input.GetTouch (i);
-				Vector2 touchPosition = touch.position;
+				Vector2 touchPosition = Input.GetTouch (i).position;
 
 				if (touchPosition.y <= Screen.height / 2) {
 					//左
-					if (GetIsOnLift (Input.GetTouch (i).position.x)) {
+					if (GetIsOnLift (touchPosition.x)) {
 						isTouchLift = true; 
 					} else { //向右边触碰
 						isTouchRight = true;

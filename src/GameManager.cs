@@ -115,7 +115,7 @@ public class GameManager : MonoBehaviour
         SizeAdapt();
         // Music volume is capped at 0.8 whatever the saved setting is.
         GameAudioSource.volume = PlayerDate.PlayerDataSava.BGMVolume > 0.8f ? 0.8f :PlayerDate.PlayerDataSava.BGMVolume;
-        isSetDev = PlayerDate.PlayerDataSava.SoundEffects == 1 ? true : false;
+        isSetDev = PlayerDate.PlayerDataSava.SoundEffects == 1;
         gameUISource = GetComponent<AudioSource>();
 
         //初始化管理器;
