@@ -88,17 +88,17 @@ public class GameResources
         obstaclePrefabs = Resources.LoadAll("Prefab/Obstacle", typeof(GameObject));
     }
     //外界游戏资源调取方法;
-    public Sprite ChangeSprite(string cs)
+    public Sprite ChangeSprite(string spriteName)
     {
         Sprite sprite = null;
         // Returns null for an unknown name instead of throwing.
-        gameSpriteDic.TryGetValue(cs, out sprite);
+        gameSpriteDic.TryGetValue(spriteName, out sprite);
         return sprite;
     }
-    public AudioClip SourceChange(int ac)
+    public AudioClip SourceChange(int clipIndex)
     {
         AudioClip audioClip = null;
-        gameAudioClipDic.TryGetValue(ac, out audioClip);
+        gameAudioClipDic.TryGetValue(clipIndex, out audioClip);
         return audioClip;
     }
     //调取随机口语板资源

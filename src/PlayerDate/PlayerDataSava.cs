@@ -207,7 +207,7 @@ namespace PlayerDate
         /// <param name="ScoreVeriable"></param>
         /// <param name="ImagesComponent"></param>
         /// <param name="i"></param>
-        private static void ScoreNumbersChange(int ScoreVeriable, Image[] ImagesComponent,int i = 0,bool iSCenter = false)
+        private static void ScoreNumbersChange(int ScoreVeriable, Image[] ImagesComponent,int i = 0,bool IsCenter = false)
         {
             // Sprites are loaded once and cached for all later calls. Index n+2 is used as digit n
             // and index 1 as the filler for unused slots, so the Numbers folder must keep that
@@ -226,7 +226,7 @@ namespace PlayerDate
             // first three digits are ever drawn.
             string NumberStr = ScoreVeriable.ToString();
 
-            if(iSCenter == true)
+            if(IsCenter == true)
             {
                 // In centred mode a single digit goes in the middle slot, i+1. Slots i and i+2 are
                 // left unchanged.
