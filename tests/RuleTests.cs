@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The rules the jobs rest on, each where no job test already catches its fault.
+// Scoring, display, background and sound rules that the title and play tests do not reach.
 public class RuleTests : HostTest
 {
     [Fact]
